@@ -1,0 +1,3 @@
+namespace PelnoVex.DORLEVIA.Activation {
+	public enum EActivationResult {UngueltigerKey, AktivierungErfolgreich, KeyBereitsAktiviert, Fehler };
+}

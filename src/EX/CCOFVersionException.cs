@@ -1,0 +1,13 @@
+/*
+ * Subtype of CCOFException whose only constructor sets no message.
+ */
+namespace PelnoVex.DORLEVIA.EX
+{
+    public class CCOFVersionException : CCOFException
+    {
+        public CCOFVersionException()
+            : base()
+        {
+        }
+    }
+}

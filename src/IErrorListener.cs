@@ -1,0 +1,9 @@
+using System;
+
+namespace PelnoVex.DORLEVIA {
+
+	public interface IErrorListener {
+
+		void handleError(Exception ex);
+	}
+}

@@ -1,0 +1,7 @@
+using System;
+
+namespace PelnoVex.DORLEVIA {
+	public interface IObserver {
+		void handleEvent(object sender, object obj);
+	}
+}

@@ -1,0 +1,7 @@
+namespace PelnoVex.DORLEVIA.Log {
+	public interface ILogListener {
+
+		void handleLogEvent(LogEvent le);
+
+	}
+}

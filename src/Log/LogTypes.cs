@@ -1,0 +1,4 @@
+namespace PelnoVex.DORLEVIA.Log
+{
+	public enum LogTypes {Unbestimmt, Debug, DetailedInfo, Info, Warning, Error};
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using PelnoVex.DORLEVIA.Log;
+
+namespace PelnoVex.DORLEVIA.Network
+{
+	public class CNetworkUDP 
+	{
+		private int mPort;
+		private string mIP;
+		private ENetworkUDPTyp mNetworkUDPTyp;
+		private bool mDisposeObject;
+		private IPAddress mAnswerIPAdress;
+		private IPAddress mSenderIPAdress;
+
+		private Socket sock;
+		
+		public event EventHandler NetworkAnswer;
+
+		private void onNetworkAnswer(CNetworkUDPAnswer mAnswer) {
+			if(NetworkAnswer != null) {
+				NetworkAnswer(this, mAnswer);
+			}
+		}
+
+		// P2P
+		public CNetworkUDP(string mIP, int mPort) { 
+			this.mPort = mPort;
+			this.mIP = mIP;
+			mNetworkUDPTyp = ENetworkUDPTyp.P2P;
+			mDisposeObject = false;
+			mAnswerIPAdress = IPAddress.Parse(mIP); 
+		}
+
+		// Broadcast
+		public CNetworkUDP(int mPort) {
+			mIP = "";
+			this.mPort = mPort;
+			this.mNetworkUDPTyp = ENetworkUDPTyp.BroadCast;
+			mAnswerIPAdress =  IPAddress.Any;
+			mSenderIPAdress = IPAddress.Broadcast;
+		}
+
+		
+
+		private void doNetworkAnswerThread() {
+			try {
+				sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+				IPEndPoint senderEndPoint = new IPEndPoint(mAnswerIPAdress, mPort);
+				
+				sock.Bind(senderEndPoint);
+				EndPoint serverEndPoint = (EndPoint)senderEndPoint;
+				Console.WriteLine("Ready to receive...");
+				while(!mDisposeObject) {
+					byte[] receiveBufffer = new byte[1024];
+					int bytesReceived = sock.ReceiveFrom(receiveBufffer, ref serverEndPoint);
+					string lvDataAsString = Encoding.ASCII.GetString(receiveBufffer, 0, bytesReceived);
+					CNetworkUDPAnswer lvAnswer = new CNetworkUDPAnswer();
+					lvAnswer.Message = lvDataAsString;
+					string[] lvIPSection = serverEndPoint.ToString().Split(':');
+					if(lvIPSection.Length > 0) {
+						lvAnswer.IP = lvIPSection[0];
+						lvAnswer.Port = lvIPSection[1];
+						onNetworkAnswer(lvAnswer);
+					}
+				}
+				sock.Close();
+			} catch(Exception ) {
+			}
+		} 
+
+		public void Start() {
+			Thread t = new Thread(new ThreadStart(this.doNetworkAnswerThread));
+			t.Start();
+		}
+		
+		public void SendMessage(string mMessage) {
+			switch(mNetworkUDPTyp) {
+				case ENetworkUDPTyp.BroadCast:
+					Socket sockBroadCastSender = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+					sockBroadCastSender.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
+					IPEndPoint endpointToBroadcastTo = new IPEndPoint(IPAddress.Broadcast, mPort);
+					byte[] sendbuffer = Encoding.ASCII.GetBytes(mMessage);
+					sockBroadCastSender.SendTo(sendbuffer, endpointToBroadcastTo);
+					sockBroadCastSender.Close();
+					break;
+				case ENetworkUDPTyp.P2P:
+					Socket sockP2PSender = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+					byte[] sendbufferP2P = Encoding.ASCII.GetBytes(mMessage);
+					sockP2PSender.SendTo(sendbufferP2P, new IPEndPoint(mAnswerIPAdress, mPort));
+					sockP2PSender.Close();
+					break;
+			}
+		}
+
+		public void Dispose() {
+			if(sock != null) {
+				sock.Shutdown(SocketShutdown.Both);
+				sock.Close();
+			}
+			mDisposeObject = true;
+		}
+	}
+}

@@ -1,0 +1,3 @@
+namespace PelnoVex.DORLEVIA.Network {
+	public enum ENetworkUDPTyp { BroadCast, P2P}
+}

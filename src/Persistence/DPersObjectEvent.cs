@@ -1,0 +1,5 @@
+using System;
+
+namespace PelnoVex.DORLEVIA.Persistence {
+	public delegate void DPersObjectEvent(Object sender, CPersObjectEventArgs args);
+}

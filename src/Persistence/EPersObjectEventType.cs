@@ -1,0 +1,3 @@
+namespace PelnoVex.DORLEVIA.Persistence {
+	public enum EPersObjectEventType { Created, Saved, Deleted }
+}
