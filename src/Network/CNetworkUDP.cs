@@ -20,6 +20,16 @@ namespace PelnoVex.DORLEVIA.Network
 		
 		public event EventHandler NetworkAnswer;
 
+		// Broadcast: Zieladresse, an die SendMessage sendet
+		public IPAddress SenderIPAdress {
+			get {
+				return this.mSenderIPAdress;
+			}
+			set {
+				this.mSenderIPAdress = value;
+			}
+		}
+
 		private void onNetworkAnswer(CNetworkUDPAnswer mAnswer) {
 			if(NetworkAnswer != null) {
 				NetworkAnswer(this, mAnswer);
@@ -82,7 +92,7 @@ namespace PelnoVex.DORLEVIA.Network
 				case ENetworkUDPTyp.BroadCast:
 					Socket sockBroadCastSender = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 					sockBroadCastSender.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
-					IPEndPoint endpointToBroadcastTo = new IPEndPoint(IPAddress.Broadcast, mPort);
+					IPEndPoint endpointToBroadcastTo = new IPEndPoint(mSenderIPAdress, mPort);
 					byte[] sendbuffer = Encoding.ASCII.GetBytes(mMessage);
 					sockBroadCastSender.SendTo(sendbuffer, endpointToBroadcastTo);
 					sockBroadCastSender.Close();

@@ -131,6 +131,7 @@ namespace PelnoVex.DORLEVIA.Persistence {
 			if(sql.Substring(sql.Length-1,1) != ";") {
 				sql = sql + ";";
 			}
+			sql = sql + "SELECT LAST_INSERT_ID()";
 			MySqlCommand cmd = new MySqlCommand(sql, this.mDbCon, this.mTransaction);
 			return Convert.ToInt32(cmd.ExecuteScalar());
 		}

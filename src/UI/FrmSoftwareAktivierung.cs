@@ -280,7 +280,7 @@ namespace PelnoVex.DORLEVIA.UI {
 
 		private void cmdOk_Click(object sender, System.EventArgs e) {
 			try {
-				if(!ActivationManager.isActivated(3))
+				if(!ActivationManager.isActivated(this.ProductID))
 				{
 					if(txtKey.Text == null || txtKey.Text.Trim().Length < 1) {
 						MessageBox.Show(this, "Geben Sie den Aktivierungsschlüssen an!", "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Warning); 
