@@ -93,16 +93,21 @@ namespace PelnoVex.DORLEVIA.Tests
             ToolStrip toolStrip = new ToolStrip();
             ToolStripButton toolButton = new ToolStripButton("Speichern");
             toolStrip.Items.Add(toolButton);
+            ContextMenuStrip kontext = new ContextMenuStrip();
+            ToolStripMenuItem kontextItem = new ToolStripMenuItem("Oeffnen");
+            kontext.Items.Add(kontextItem);
             form.Controls.AddRange(new Control[] { label, button, textBox, listView, grid, menu, toolStrip });
             Func<string> texte = () => string.Join("|", form.Text, label.Text, button.Text, textBox.Text, listView.Columns[0].Text,
-                grid.Columns[0].HeaderText, datei.Text, oeffnen.Text, toolButton.Text);
+                grid.Columns[0].HeaderText, datei.Text, oeffnen.Text, toolButton.Text, kontextItem.Text);
 
             mSm.spracheWaehlenByISO("en");
             mSm.widgetsUebersetzen(form);
-            Assert.Equal("My window|Note|Save|Info|Column|Column|File|Open|Save", texte());
+            mSm.widgetsUebersetzen(kontext);
+            Assert.Equal("My window|Note|Save|Info|Column|Column|File|Open|Save|Open", texte());
             mSm.spracheWaehlenByISO("de");
             mSm.widgetsUebersetzen(form);
-            Assert.Equal("Mein Fenster|Hinweis|Sichern|Info|Kolonne|Kolonne|Ablage|Öffnen|Sichern", texte());
+            mSm.widgetsUebersetzen(kontext);
+            Assert.Equal("Mein Fenster|Hinweis|Sichern|Info|Kolonne|Kolonne|Ablage|Öffnen|Sichern|Öffnen", texte());
             form.Dispose();
         }
     }

@@ -32,22 +32,18 @@ namespace PelnoVex.DORLEVIA.Activation {
 
 		public string Key {
 			get { return this.mKey; }
-			set { this.mKey = value; }
 		}
 
 		public string Name {
 			get { return this.mName; }
-			set { this.mName = value; }
 		}
 
 		public string Firma {
 			get { return this.mFirma; }
-			set { this.mFirma = value; }
 		}
 
 		public string Email {
 			get { return this.mEmail; }
-			set { this.mEmail = value; }
 		}
 
 		private string getActivationFile(int idProduct) {
