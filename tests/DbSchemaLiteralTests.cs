@@ -23,6 +23,7 @@ namespace PelnoVex.DORLEVIA.Tests
                 Assert.Equal(text, db.strip(@"a\b'c"));
                 Assert.Equal("NULL", db.strip((string)null));
                 Assert.Equal("'abc'", db.strip("abcdef", 3));
+                Assert.Equal("NULL", db.strip((string)null, 3));
                 Assert.Equal("2.75", db.strip(2.75));
                 Assert.Equal("1234.5", db.strip(1234.5m));
                 Assert.Equal("1", db.strip(true));
@@ -31,6 +32,7 @@ namespace PelnoVex.DORLEVIA.Tests
                 Assert.Equal(dateTime, db.strip(new DateTime(2024, 3, 5, 14, 30, 15)));
                 Assert.Equal(zero, db.strip(new DateTime(0)));
                 Assert.Equal(table, db.stripTableName("t x"));
+                Assert.Equal(new DateTime(2024, 3, 5), db.parseDateTime("2024-03-05"));
             }
             finally
             {

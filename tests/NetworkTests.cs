@@ -39,7 +39,13 @@ namespace PelnoVex.DORLEVIA.Tests
         public void MessageReachesPeerWithSenderAddress()
         {
             int port = freePort();
-            CNetworkUDPAnswer answer = sendAndReceive(new CNetworkUDP("127.0.0.1", port), new CNetworkUDP("127.0.0.1", port), port);
+            // a listener disposed before any message came gives its port back
+            CNetworkUDP frueh = new CNetworkUDP("127.0.0.2", port);
+            frueh.Start();
+            Thread.Sleep(300);
+            frueh.Dispose();
+            // the peer is 127.0.0.2; its message comes to this machine's 127.0.0.1
+            CNetworkUDPAnswer answer = sendAndReceive(new CNetworkUDP("127.0.0.2", port), new CNetworkUDP("127.0.0.1", port), port);
             Assert.Equal("Hallo Nachbar", answer.Message);
             Assert.Equal("127.0.0.1", answer.IP);
         }

@@ -41,7 +41,7 @@ namespace PelnoVex.DORLEVIA.Log
 
             // Logevent in Datei schreiben
             StreamWriter sw = File.AppendText(mFileName);
-            string gesLine = le.Zeitpunkt.ToString("dd.MM.yyyy hh:mm:ss");
+            string gesLine = le.Zeitpunkt.ToString("dd.MM.yyyy HH:mm:ss");
             gesLine = gesLine + " " + le.LogType.ToString();
             gesLine = gesLine + "\t" + le.Message;
 

@@ -59,7 +59,7 @@ namespace PelnoVex.DORLEVIA.Network
 		private void doNetworkAnswerThread() {
 			try {
 				sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-				IPEndPoint senderEndPoint = new IPEndPoint(mAnswerIPAdress, mPort);
+				IPEndPoint senderEndPoint = new IPEndPoint(IPAddress.Any, mPort);
 				
 				sock.Bind(senderEndPoint);
 				EndPoint serverEndPoint = (EndPoint)senderEndPoint;
@@ -77,8 +77,9 @@ namespace PelnoVex.DORLEVIA.Network
 						onNetworkAnswer(lvAnswer);
 					}
 				}
-				sock.Close();
 			} catch(Exception ) {
+			} finally {
+				sock.Close();
 			}
 		} 
 
@@ -108,7 +109,11 @@ namespace PelnoVex.DORLEVIA.Network
 
 		public void Dispose() {
 			if(sock != null) {
-				sock.Shutdown(SocketShutdown.Both);
+				try {
+					sock.Shutdown(SocketShutdown.Both);
+				} catch(SocketException) {
+					// Shutdown geht nur bei verbundenen Sockets, dieser UDP-Socket ist verbindungslos
+				}
 				sock.Close();
 			}
 			mDisposeObject = true;

@@ -184,8 +184,10 @@ namespace PelnoVex.DORLEVIA.Persistence
             {
                 sql = sql + ";";
             }
-            sql = sql + "SELECT @@IDENTITY";
             OleDbCommand microsoftSqlCommand = new OleDbCommand(sql, mDbCon, mTransaction);
+            microsoftSqlCommand.ExecuteNonQuery();
+            // the engine runs one statement a command: the new id comes from a second one
+            microsoftSqlCommand.CommandText = "SELECT @@IDENTITY";
             return Convert.ToInt32(microsoftSqlCommand.ExecuteScalar());
         }
 

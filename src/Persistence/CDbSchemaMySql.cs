@@ -41,7 +41,7 @@ namespace PelnoVex.DORLEVIA.Persistence {
 					} else {
 						return Convert.ToDateTime(o);
 					}
-				} else if(o.ToString().Length == 19)  {
+				} else if(o.ToString().Length > 0)  {
 					return Convert.ToDateTime(o);
 				} else {
 					return new DateTime(0);
@@ -82,7 +82,7 @@ namespace PelnoVex.DORLEVIA.Persistence {
 		public String strip(String s, Int32 maxSize) {
 
 			if(s == null) {
-				return "";
+				return "NULL";
 			}
 
 			if(s.Length > maxSize) {
@@ -140,6 +140,7 @@ namespace PelnoVex.DORLEVIA.Persistence {
 			if(mDbCon == null) {
 				mDbCon = new MySqlConnection(s);
 			}
+			this.closeDbCon();
 			mDbCon.ConnectionString = s;
 		}
 

@@ -114,7 +114,7 @@ namespace PelnoVex.DORLEVIA.Persistence
         // beschränkt
         public string strip(string s, int maxSize)
         {
-            if(s==null)return "";
+            if(s==null)return "NULL";
             // String kürzen
             if(s.Length > maxSize)
             {
@@ -210,6 +210,7 @@ namespace PelnoVex.DORLEVIA.Persistence
                 mDbCon = new SqlConnection(s);
             }
 
+            closeDbCon();
             mDbCon.ConnectionString = s;
         }
 

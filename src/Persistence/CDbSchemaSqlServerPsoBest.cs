@@ -238,6 +238,7 @@ namespace PelnoVex.DORLEVIA.Persistence
             {
                 mDbCon = new SqlConnection(s);
             }
+            closeDbCon();
             mDbCon.ConnectionString=s;
 		}
 		public System.Data.DataSet query(string sql) {

@@ -38,26 +38,28 @@ namespace PelnoVex.DORLEVIA.UI {
 			ea.DrawFocusRectangle();
 
 			CComboBoxIconItem item;
-			Size s = this.imageList.ImageSize;
 			Rectangle r = ea.Bounds;
+			SolidBrush brush = new SolidBrush(ea.ForeColor);
 			
 			try {
 				item = (CComboBoxIconItem)this.Items[ea.Index];
+				Size s = this.imageList.ImageSize;
 				if(item.ImageIndex != -1) {
 					this.imageList.Draw(ea.Graphics, r.Left, r.Top, item.ImageIndex);
-					ea.Graphics.DrawString(item.Text, ea.Font, new SolidBrush(ea.ForeColor), r.Left + s.Width, r.Top);
+					ea.Graphics.DrawString(item.Text, ea.Font, brush, r.Left + s.Width, r.Top);
 				} else {
-					ea.Graphics.DrawString(item.Text, ea.Font, new SolidBrush(ea.ForeColor), r.Left, r.Top);
+					ea.Graphics.DrawString(item.Text, ea.Font, brush, r.Left, r.Top);
 				}						
 
 			} catch {
 
 				if (ea.Index != -1) {
-					ea.Graphics.DrawString(Items[ea.Index].ToString(), ea.Font, new SolidBrush(ea.ForeColor), r.Left, r.Top);
+					ea.Graphics.DrawString(Items[ea.Index].ToString(), ea.Font, brush, r.Left, r.Top);
 				} else {
-					ea.Graphics.DrawString(this.Text, ea.Font, new SolidBrush(ea.ForeColor), r.Left, r.Top);
+					ea.Graphics.DrawString(this.Text, ea.Font, brush, r.Left, r.Top);
 				}
 			}
+			brush.Dispose();
 			base.OnDrawItem(ea);
 		}
 	}

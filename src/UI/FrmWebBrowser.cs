@@ -15,7 +15,7 @@ namespace PelnoVex.DORLEVIA.UI
     {
         /// <summary>
         /// Owner geometry captured by saveOwnerStatus and written back on close; until it is
-        /// captured, these fields hold default values.
+        /// captured, these fields hold default values and nothing is written back.
         /// </summary>
         private FormWindowState _OldOwnerWindowState;
         private Point _OldOwnerLocation;
@@ -69,7 +69,7 @@ namespace PelnoVex.DORLEVIA.UI
 
         private void restoreOwnerStatus()
         {
-            if (Owner == null)
+            if (Owner == null || _OldOwnerWidth == 0)
             {
                 return;
             }
@@ -101,7 +101,7 @@ namespace PelnoVex.DORLEVIA.UI
             int breite1;
             Rectangle arbeitsbereich = Screen.PrimaryScreen.WorkingArea;
             // With a working area 1920 wide and 60 percent, breite1 is 1152. The second form then
-            // starts 1153 pixels right of the area's left edge and is 768 wide.
+            // starts 1153 pixels right of the area's left edge and is 767 wide.
             breite1 = Convert.ToInt32(arbeitsbereich.Width * percent1 / 100);
             // Both forms are switched to Normal first so they are not maximized or minimized when
             // positioned.
@@ -112,7 +112,7 @@ namespace PelnoVex.DORLEVIA.UI
             f1.Width = breite1;
             f2.Location = new Point(f1.Location.X + f1.Width + 1, Screen.PrimaryScreen.WorkingArea.Y);
             f2.Height = Screen.PrimaryScreen.WorkingArea.Height;
-            f2.Width = Screen.PrimaryScreen.WorkingArea.Width - f1.Width;
+            f2.Width = Screen.PrimaryScreen.WorkingArea.Width - f1.Width - 1;
         }
 
         private void FrmWebBrowser_FormClosing(object sender, FormClosingEventArgs e)
