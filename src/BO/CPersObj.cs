@@ -149,7 +149,7 @@ namespace PelnoVex.DORLEVIA.BO
                 throw new Exception("Der Persistence-Manager in dem Objekt " + this.GetType().Name + " ist nicht gesetzt!");
             }
 			mPersManager.save(this);
-            dispatchMessage(new CMessage(this, DorleviaMessageType.ObjektGespeichert, (string)null, this));
+            dispatchMessage(new CMessage(this, DorleviaMessageType.ObjektGespeichert, null, this));
 		}
 
 		public virtual void delete() {
@@ -158,7 +158,7 @@ namespace PelnoVex.DORLEVIA.BO
                 throw new Exception("Der Persistence-Manager in dem Objekt " + this.GetType().Name + " ist nicht gesetzt!");
             }
             mPersManager.delete(this);
-            dispatchMessage(new CMessage(this, DorleviaMessageType.ObjektGeloescht, (string)null, this));
+            dispatchMessage(new CMessage(this, DorleviaMessageType.ObjektGeloescht, null, this));
 		}
 
 		public virtual void validate() {

@@ -62,7 +62,7 @@ namespace PelnoVex.DORLEVIA.Network
 				IPEndPoint senderEndPoint = new IPEndPoint(IPAddress.Any, mPort);
 				
 				sock.Bind(senderEndPoint);
-				EndPoint serverEndPoint = (EndPoint)senderEndPoint;
+				EndPoint serverEndPoint = senderEndPoint;
 				Console.WriteLine("Ready to receive...");
 				while(!mDisposeObject) {
 					byte[] receiveBufffer = new byte[1024];
