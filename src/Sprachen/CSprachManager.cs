@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
-using System.Xml;
 using System.Globalization;
 using System.Xml.Serialization;
 using System.Text.RegularExpressions;
@@ -185,8 +184,6 @@ namespace PelnoVex.DORLEVIA.Sprachen
                     // Convert that byte[] into a MemoryStream
                     MemoryStream ms = new MemoryStream(bAsUtf8Encoded);
 
-                    XmlTextWriter x = new XmlTextWriter(ms, Encoding.UTF8);
-
                     // Hand it to the serialization routine as though it were a StreamReader
                     XmlSerializer serializer = new XmlSerializer(typeof(CSprache));
                     CSprache neueSprache = (CSprache)serializer.Deserialize(ms);
@@ -219,8 +216,6 @@ namespace PelnoVex.DORLEVIA.Sprachen
 
             // Convert that byte[] into a MemoryStream
             MemoryStream ms = new MemoryStream(bAsUtf8Encoded);
-
-            XmlTextWriter x = new XmlTextWriter(ms, Encoding.UTF8);
 
             // Hand it to the serialization routine as though it were a StreamReader
             XmlSerializer serializer = new XmlSerializer(typeof(CSprache));
