@@ -59,18 +59,18 @@ namespace PelnoVex.DORLEVIA.Network
 		private void doNetworkAnswerThread() {
 			try {
 				sock = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-				IPEndPoint senderEndPoint = new IPEndPoint(IPAddress.Any, mPort);
+				IPEndPoint localEndPoint = new IPEndPoint(IPAddress.Any, mPort);
 				
-				sock.Bind(senderEndPoint);
-				EndPoint serverEndPoint = senderEndPoint;
+				sock.Bind(localEndPoint);
+				EndPoint remoteEndPoint = localEndPoint;
 				Console.WriteLine("Ready to receive...");
 				while(!mDisposeObject) {
-					byte[] receiveBufffer = new byte[1024];
-					int bytesReceived = sock.ReceiveFrom(receiveBufffer, ref serverEndPoint);
-					string lvDataAsString = Encoding.ASCII.GetString(receiveBufffer, 0, bytesReceived);
+					byte[] receiveBuffer = new byte[1024];
+					int bytesReceived = sock.ReceiveFrom(receiveBuffer, ref remoteEndPoint);
+					string lvDataAsString = Encoding.ASCII.GetString(receiveBuffer, 0, bytesReceived);
 					CNetworkUDPAnswer lvAnswer = new CNetworkUDPAnswer();
 					lvAnswer.Message = lvDataAsString;
-					string[] lvIPSection = serverEndPoint.ToString().Split(':');
+					string[] lvIPSection = remoteEndPoint.ToString().Split(':');
 					if(lvIPSection.Length > 0) {
 						lvAnswer.IP = lvIPSection[0];
 						lvAnswer.Port = lvIPSection[1];
