@@ -260,13 +260,13 @@ namespace PelnoVex.DORLEVIA.Persistence
 		public void transBegin() {
             String msg;
             // only open connection if no one exists.
-            SqlConnection mDbCon = getOpenDbCon();
+            SqlConnection dbCon = getOpenDbCon();
 			if (mTransaction!=null) {
 				msg = "Es ist bereits eine Transaktion auf fachlicher Ebene gestartet!";
                 throw new Exception(msg);
 			}
 			try {
-                mTransaction = mDbCon.BeginTransaction();
+                mTransaction = dbCon.BeginTransaction();
 			} catch (Exception e) {
                 msg = "Transaktion konnte nicht gestartet werden!";
                 mTransaction = null;
