@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.Odbc;
 using System.Data.SqlClient;
 
 namespace PelnoVex.DORLEVIA.Persistence
